@@ -1,0 +1,16 @@
+namespace Clients.SailPlay.Models
+{
+    using System.Collections.ObjectModel;
+
+    using Newtonsoft.Json;
+
+
+    public class Attribute
+    {
+        [JsonProperty("vals")]
+        public ReadOnlyCollection<string> Vals { get; set; }
+
+        [JsonProperty("type")]
+        public string Type { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Clients.SailPlay.Models
+{
+    using Newtonsoft.Json;
+
+    using Clients.SailPlay.Base;
+
+
+    public class PositionCategory : BaseSailPlayModel
+    {
+        [JsonProperty("sku")]
+        public string Sku { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Clients.SailPlay.Models
+{
+    using Newtonsoft.Json;
+
+    using Clients.SailPlay.Base;
+
+    public class PositionProduct : BaseSailPlayModel
+    {
+        [JsonProperty("sku")]
+        public string Sku { get; set; }
+    }
+}

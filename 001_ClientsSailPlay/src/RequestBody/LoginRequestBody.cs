@@ -1,0 +1,32 @@
+namespace Clients.SailPlay.RequestBody
+{
+    using Newtonsoft.Json;
+
+
+    public class LoginRequestBody
+    {
+        public LoginRequestBody(string storeDepartmentId, string storeDepartmentKey, string pinCode)
+        {
+            StoreDepartmentId = storeDepartmentId;
+            StoreDepartmentKey = storeDepartmentKey;
+            PinCode = pinCode;
+        }
+
+        [JsonProperty("store_department_id")]
+        public string StoreDepartmentId { get; set; }
+
+        [JsonProperty("store_department_key")]
+        public string StoreDepartmentKey { get; set; }
+
+        [JsonProperty("pin_code")]
+        public string PinCode { get; set; }
+
+
+        public override string ToString()
+        {
+            return $"store_department_id={StoreDepartmentId}"
+                + $"&store_department_key={StoreDepartmentKey}"
+                + $"&pin_code={PinCode}";
+        }
+    }
+}

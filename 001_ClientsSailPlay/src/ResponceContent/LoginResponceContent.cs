@@ -1,0 +1,16 @@
+namespace Clients.SailPlay.ResponceContent
+{
+    using Newtonsoft.Json;
+
+    using Clients.SailPlay.Base;
+
+
+    public class LoginResponceContent : BaseSailPlayResponceContent
+    {
+        [JsonProperty("token")]
+        public string Token { get; set; }
+
+        [JsonProperty("enabled")]
+        public bool Enabled { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Clients.SailPlay.ResponceContent
+{
+    using Newtonsoft.Json;
+
+    using Clients.SailPlay.Base;
+
+
+    public class SmsCodeResponceContent : BaseSailPlayResponceContent
+    {
+        [JsonProperty("sms_code")]
+        public string SmsCode { get; set; }
+    }
+}
