@@ -103,7 +103,7 @@ namespace Clients.SailPlay.Extensions
         {
             if (request == null) throw new ArgumentNullException(nameof(request));
 
-            if (value == Gender.NotSpecified) return request;
+            if (value == Gender.None) return request;
 
             return request.AddParameter(name, ((int)value).ToString());
         }

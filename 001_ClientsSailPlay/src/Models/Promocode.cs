@@ -4,7 +4,7 @@ namespace Clients.SailPlay.Models
     using System.Collections.ObjectModel;
     using Newtonsoft.Json;
     using Serilog;
-    using Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Base;
 
 
     public class Promocode

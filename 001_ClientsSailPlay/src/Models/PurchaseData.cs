@@ -2,7 +2,7 @@ namespace Clients.SailPlay.Models
 {
     using System;
     using Newtonsoft.Json;
-    using Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Base;
 
 
     public class PurchaseData: BaseSailPlayModel

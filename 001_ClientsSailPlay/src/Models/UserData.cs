@@ -3,8 +3,8 @@ namespace Clients.SailPlay.Models
     using System;
     using Newtonsoft.Json;
     using System.Collections.ObjectModel;
-    using Clients.SailPlay.Base;
-    using Clients.SailPlay.Enums;
+    using global::Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Enums;
 
 
     public class UserData: BaseSailPlayResponceContent

@@ -9,8 +9,8 @@ namespace Clients.SailPlay.ResponceContent
 
     using Serilog;
 
-    using Clients.SailPlay.Base;
-    using Clients.SailPlay.Models;
+    using global::Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Models;
 
 
     public class CalcResponceContent : BaseSailPlayResponceContent

@@ -2,7 +2,7 @@ namespace Clients.SailPlay.ResponceContent
 {
     using Newtonsoft.Json;
 
-    using Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Base;
 
 
     public class DeletedPurchaseResponceContent : BaseSailPlayResponceContent

@@ -4,8 +4,8 @@ namespace Clients.SailPlay.ResponceContent
 
     using Newtonsoft.Json;
 
-    using Clients.SailPlay.Base;
-    using Clients.SailPlay.Models;
+    using global::Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Models;
 
 
     public class MarketingActionsResponceContent : BaseSailPlayResponceContent

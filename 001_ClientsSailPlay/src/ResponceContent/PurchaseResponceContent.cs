@@ -1,8 +1,8 @@
 namespace Clients.SailPlay.ResponceContent
 {
-    using Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Base;
     using Newtonsoft.Json;
-    using Clients.SailPlay.Models;
+    using global::Clients.SailPlay.Models;
 
 
     public class PurchaseResponceContent : BaseSailPlayResponceContent

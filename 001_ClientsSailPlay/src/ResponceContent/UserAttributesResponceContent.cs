@@ -6,7 +6,7 @@ namespace Clients.SailPlay.ResponceContent
 
     using Serilog;
 
-    using Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Base;
 
 
     public class UserAttributesResponceContent: BaseSailPlayResponceContent

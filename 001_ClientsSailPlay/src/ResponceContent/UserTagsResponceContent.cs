@@ -2,8 +2,8 @@ namespace Clients.SailPlay.ResponceContent
 {
     using System.Collections.ObjectModel;
     using Newtonsoft.Json;
-    using Clients.SailPlay.Base;
-    using Clients.SailPlay.Models;
+    using global::Clients.SailPlay.Base;
+    using global::Clients.SailPlay.Models;
 
 
     public class UserTagsResponceContent : BaseSailPlayResponceContent
