@@ -95,10 +95,17 @@ namespace Stubs.SailPlay
             }
 
             var body = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(answer, new JsonSerializerSettings { NullValueHandling = NullValueHandling.Ignore }));
-            context.Response.ContentType = "application/json; charset=utf-8";
-            context.Response.ContentLength64 = body.Length;
-            context.Response.OutputStream.Write(body, 0, body.Length);
-            context.Response.Close();
+            try
+            {
+                context.Response.ContentType = "application/json; charset=utf-8";
+                context.Response.ContentLength64 = body.Length;
+                context.Response.OutputStream.Write(body, 0, body.Length);
+                context.Response.Close();
+            }
+            catch (HttpListenerException)
+            {
+                // The caller has gone away.
+            }
         }
 
         private object Route(string path, HttpListenerRequest request, NameValueCollection q)
@@ -116,7 +123,7 @@ namespace Stubs.SailPlay
                 return null;
             }
 
-            if (q["token"] == null || !_tokens.Contains(q["token"]) || q["store_department_id"] != _department.Id)
+            if (!_tokens.Contains(q["token"]) || q["store_department_id"] != _department.Id)
             {
                 throw new SailPlayError("Invalid token or store department.");
             }
@@ -249,8 +256,9 @@ namespace Stubs.SailPlay
         private object CalcLight(NameValueCollection q)
         {
             var user = HasUserId(q, string.Empty) ? RequireUser(q) : null;
-            var cart = new Cart(this, q["cart"], user, false);
-            return new { status = "ok", marketing_actions_applied = cart.Applied.Select(ActionJson), possible_marketing_actions = cart.Possible.Select(ActionJson), cart = cart.Json };
+            var answer = JObject.FromObject(new Cart(this, q["cart"], user, false).Json);
+            answer.AddFirst(new JProperty("status", "ok"));
+            return answer;
         }
 
         private object NewPurchase(NameValueCollection q)
@@ -300,8 +308,7 @@ namespace Stubs.SailPlay
                 completed_date = purchase.Date,
                 store_department_id = _department.Id
             };
-            var cartJson = new { marketing_actions_applied = cart.Applied.Select(ActionJson), possible_marketing_actions = cart.Possible.Select(ActionJson), cart = cart.Json };
-            return new { status = "ok", purchase = purchaseJson, cart = cartJson };
+            return new { status = "ok", purchase = purchaseJson, cart = cart.Json };
         }
 
         private object DeletePurchase(NameValueCollection q)
@@ -392,7 +399,7 @@ namespace Stubs.SailPlay
 
         private int Uses(User user, MarketingActionData action)
         {
-            return _purchases.Values.Count(p => p.User == user && user != null && p.ActionIds.Contains(action.Id));
+            return _purchases.Values.Count(p => p.User == user && p.ActionIds.Contains(action.Id));
         }
 
         private static bool HasUserId(NameValueCollection q, string prefix)
@@ -498,13 +505,13 @@ namespace Stubs.SailPlay
                     var price = (decimal)product["price"];
                     var minPrice = Math.Min(price, (decimal?)product["min_price"] ?? 0);
                     var afterActions = Math.Max(Math.Round(price * factor, 2), minPrice);
-                    var discount = writeOff ? Math.Min(Math.Floor((decimal?)product["discount_points"] ?? 0), afterActions - minPrice) : 0;
+                    var discount = writeOff ? Math.Floor(Math.Min((decimal?)product["discount_points"] ?? 0, afterActions - minPrice)) : 0;
                     var newPrice = afterActions - discount;
                     var points = (int)Math.Floor(newPrice * rate);
 
                     TotalPrice += newPrice;
                     TotalPoints += points;
-                    Debited += (int)Math.Floor(discount);
+                    Debited += (int)discount;
                     Items.Add(new KeyValuePair<string, decimal>((string)product["sku"], (decimal)product["quantity"]));
                     json.Add(new
                     {
@@ -520,7 +527,12 @@ namespace Stubs.SailPlay
                     });
                 }
 
-                Json = new { positions = json, positions_count = json.Count, total_price = TotalPrice, total_points = TotalPoints };
+                Json = new
+                {
+                    marketing_actions_applied = Applied.Select(ActionJson),
+                    possible_marketing_actions = Possible.Select(ActionJson),
+                    cart = new { positions = json, positions_count = json.Count, total_price = TotalPrice, total_points = TotalPoints }
+                };
             }
 
             public List<MarketingActionData> Applied { get; }
