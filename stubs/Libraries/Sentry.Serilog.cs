@@ -42,7 +42,7 @@ namespace Sentry.Serilog
 
         public void Dispose()
         {
-            SentrySdk.Flush(_options.ShutdownTimeout);
+            // Closing the SDK flushes what it still holds, for up to ShutdownTimeout.
             _sdk.Dispose();
         }
 
