@@ -239,11 +239,7 @@ namespace Stubs.SailPlay
 
         private object MarketingActions(NameValueCollection q)
         {
-            if (HasUserId(q, string.Empty))
-            {
-                RequireUser(q);
-            }
-
+            OptionalUser(q);
             return new { status = "ok", marketing_actions = _department.MarketingActions.Select(ActionJson) };
         }
 
@@ -255,7 +251,7 @@ namespace Stubs.SailPlay
 
         private object CalcLight(NameValueCollection q)
         {
-            var user = HasUserId(q, string.Empty) ? RequireUser(q) : null;
+            var user = OptionalUser(q);
             var answer = JObject.FromObject(new Cart(this, q["cart"], user, false).Json);
             answer.AddFirst(new JProperty("status", "ok"));
             return answer;
@@ -269,7 +265,7 @@ namespace Stubs.SailPlay
                 throw new SailPlayError("A new order number is needed.");
             }
 
-            var user = HasUserId(q, string.Empty) ? RequireUser(q) : null;
+            var user = OptionalUser(q);
             var cart = new Cart(this, q["cart"], user, int.TryParse(q["discount_points_writeoff"], out var writeoff) && writeoff > 0);
             if (cart.Debited > (user?.Points ?? 0))
             {
@@ -331,7 +327,7 @@ namespace Stubs.SailPlay
 
         private object SearchPromocode(NameValueCollection q)
         {
-            var user = HasUserId(q, string.Empty) ? RequireUser(q) : null;
+            var user = OptionalUser(q);
             if (q["number"] == null)
             {
                 return PromocodesForUser(q);
@@ -423,6 +419,12 @@ namespace Stubs.SailPlay
             }
 
             return FindUser(q, prefix) ?? throw new SailPlayError("User not found.");
+        }
+
+        /// <summary>The user the call names, null when it names none; an unknown one is an error.</summary>
+        private User OptionalUser(NameValueCollection q)
+        {
+            return HasUserId(q, string.Empty) ? RequireUser(q) : null;
         }
 
         private static void SetUserFields(User user, NameValueCollection q)
