@@ -120,6 +120,19 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void TheCacheKeepsNoErrorAndTellsParametersApart()
+        {
+            var phone = "7901" + DateTime.Now.ToString("HHmmssfff");
+            Assert.Equal(ResponceStatus.Error, _client.GetUserTags(Phone(phone)).Data.Status);
+            new UserClient(_sailPlay.Config()).CreateUser(new Dictionary<UserIdParam, object> { [UserIdParam.UserPhone] = phone });
+            Assert.Equal(ResponceStatus.Ok, _client.GetUserTags(Phone(phone)).Data.Status);
+
+            Assert.Equal(ResponceStatus.Ok, _client.GetUserInfo(Phone(phone)).Data.Status);
+            var byOriginId = new KeyValuePair<UserIdParam, object>(UserIdParam.OriginUserId, phone);
+            Assert.Equal(ResponceStatus.Error, _client.GetUserInfo(byOriginId).Data.Status);
+        }
+
+        [Fact]
         public void GetUserActionsBalanceCountsWhatIsLeft()
         {
             var phone = _sailPlay.NewUser();

@@ -151,7 +151,7 @@ namespace Clients.SailPlay.Extensions
         {
             if (client == null) throw new ArgumentNullException(nameof(client));
 
-            var key = string.Format("{0}-{1}", request.Resource, request.Parameters?.Sum(item => (long)item.Value.GetHashCode()));
+            var key = string.Format("{0}-{1}", request.Resource, string.Join("&", request.Parameters.Select(item => $"{item.Name}={item.Value}")));
 
             var value = appCache.Get<RestResponse<T>>(key);
 
@@ -161,6 +161,7 @@ namespace Clients.SailPlay.Extensions
                 return value;
             }
 
+            appCache.Remove(key);
             return appCache.GetOrAdd(key, () => logger != null ? client.Execute<T>(request, logger) : client.Execute<T>(request), DateTimeOffset.Now.AddSeconds(30));
         }
     }
