@@ -124,7 +124,7 @@ namespace BackEnd.Tests
         {
             var phone = "7901" + DateTime.Now.ToString("HHmmssfff");
             Assert.Equal(ResponceStatus.Error, _client.GetUserTags(Phone(phone)).Data.Status);
-            new UserClient(_sailPlay.Config()).CreateUser(new Dictionary<UserIdParam, object> { [UserIdParam.UserPhone] = phone });
+            _client.CreateUser(new Dictionary<UserIdParam, object> { [UserIdParam.UserPhone] = phone });
             Assert.Equal(ResponceStatus.Ok, _client.GetUserTags(Phone(phone)).Data.Status);
 
             Assert.Equal(ResponceStatus.Ok, _client.GetUserInfo(Phone(phone)).Data.Status);
