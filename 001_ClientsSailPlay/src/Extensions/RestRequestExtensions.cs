@@ -53,13 +53,13 @@ namespace Clients.SailPlay.Extensions
 
             if (value == null) return request;
 
-            if (value is string item_1) return request.AddParameterIfNotNull(name, item_1);
+            if (value is string text) return request.AddParameterIfNotNull(name, text);
 
-            if (value is DateTime item_2) return request.AddParameterIfNotNull(name, item_2);
+            if (value is DateTime date) return request.AddParameterIfNotNull(name, date);
 
-            if (value is DateTimeOffset item_3) return request.AddParameterIfNotNull(name, item_3);
+            if (value is DateTimeOffset dateOffset) return request.AddParameterIfNotNull(name, dateOffset);
 
-            if (value is Gender item_4) return request.AddParameterIfNotNull(name, item_4);
+            if (value is Gender gender) return request.AddParameterIfNotNull(name, gender);
 
             return request.AddParameterIfNotNull(name, JsonConvert.SerializeObject(value));
         }
