@@ -72,13 +72,11 @@ namespace Clients.SailPlay.Extensions
             }
             catch (Exception ex)
             {
-                var item = new RestResponse<T>
+                return response = new RestResponse<T>
                 {
                     ErrorException = ex,
                     ErrorMessage = ex.Message,
                 };
-                response = item;
-                return item;
             }
             finally
             {
@@ -102,13 +100,11 @@ namespace Clients.SailPlay.Extensions
             }
             catch (Exception ex)
             {
-                var item = new RestResponse
+                return response = new RestResponse
                 {
                     ErrorException = ex,
                     ErrorMessage = ex.Message,
                 };
-                response = item;
-                return item;
             }
             finally
             {

@@ -42,7 +42,7 @@ namespace Clients.SailPlay.ResponceContent
 
                 return PossibleMarketingActions
                     .Where(item => item != null)
-                    .SelectMany(item => (IEnumerable<Reward>)item.Rewards ?? Enumerable.Empty<Reward>())
+                    .SelectMany(item => item.Rewards ?? Enumerable.Empty<Reward>())
                     .Where(item => item != null)
                     .Where(item => item.Skus != null)
                     .Where(item => item.Skus.Any())
